@@ -62,6 +62,7 @@ namespace Dordevel
         /// </summary>
         public void Hide()
         {
+            isEnabled = false;
             if (admobBannerView != null)
             {
                 admobBannerView.Hide();
@@ -86,6 +87,15 @@ namespace Dordevel
                 };
             }
 
+            var request = BuildAdmobRequest();
+            admobBannerView.LoadAd(request);
+        }
+
+        /// <summary>
+        /// The request of every AdMob load: test devices, and no personalized ads when they are off.
+        /// </summary>
+        public static AdRequest BuildAdmobRequest()
+        {
             // Every call builds a fresh request, so a repeated Show before a view exists reloads
             // with current settings.
             var adReq = new AdRequest.Builder();
@@ -103,8 +113,7 @@ namespace Dordevel
                 adReq.AddExtra("npa", "1"); // Отключение для admob рекламы
             }
 
-            var request = adReq.Build();
-            admobBannerView.LoadAd(request);
+            return adReq.Build();
         }
 
     }
