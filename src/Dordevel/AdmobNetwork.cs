@@ -28,7 +28,7 @@ namespace Dordevel
 			// A shown interstitial is spent, so the next one loads as soon as it closes.
 			interstitial.OnAdClosed += (System.Object sender, EventArgs args) =>
 			{
-				interstitial.LoadAd(DordevelBannerWrapper.BuildAdmobRequest());
+				((INetworkInterstitial)this).OnBeginLoadInterstitial();
 			};
 		}
 
