@@ -9,9 +9,9 @@ public class RepeatImage : MonoBehaviour {
     {
         sprite = GetComponent<SpriteRenderer>();
 
-        Vector3 spriteSpace = new Vector3((sprite.bounds.size.x) / transform.localScale.x,
-            (sprite.bounds.size.y) / transform.localScale.y, 
-            (sprite.bounds.size.z) / transform.localScale.z);
+        Vector3 spriteSpace = new Vector3(sprite.bounds.size.x / transform.localScale.x,
+            sprite.bounds.size.y / transform.localScale.y, 
+            sprite.bounds.size.z / transform.localScale.z);
 
         GameObject newSprite = new GameObject();
         SpriteRenderer newSpriteRender = newSprite.AddComponent<SpriteRenderer>();
@@ -21,7 +21,7 @@ public class RepeatImage : MonoBehaviour {
         newSpriteRender.sprite = sprite.sprite;
 
         GameObject copySprite;
-        for (int i = 1; i < Mathf.Round((sprite.bounds.size.z)) * 1000; i++)
+        for (int i = 1; i < Mathf.Round(sprite.bounds.size.z) * 1000; i++)
         {
             copySprite = Instantiate(newSprite);
             copySprite.transform.position = transform.position + new Vector3(0, 0, spriteSpace.z) * i;
