@@ -49,8 +49,7 @@ public class SFun
 
     public static String ColorToHex(Color32 color)
     {
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
 
     public static Color HexToColor(string hex)
@@ -59,9 +58,8 @@ public class SFun
         byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
         byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
         byte a = byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber);
-        Color32 color = new Color32(r, g, b, a);
-        
-        return color;
+
+        return new Color32(r, g, b, a);
     }
 
     public static IEnumerator checkInternetConnection(Action<bool> action)
