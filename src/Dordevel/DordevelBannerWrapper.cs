@@ -87,8 +87,7 @@ namespace Dordevel
                 };
             }
 
-            var request = BuildAdmobRequest();
-            admobBannerView.LoadAd(request);
+            admobBannerView.LoadAd(BuildAdmobRequest());
         }
 
         /// <summary>
