@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Dordevel;
 using Dordevel.IDChecker;
 
 using System;
