@@ -195,7 +195,7 @@ namespace Dordevel
             _inited = true;
 
         }
-        #region bioilerplate methods
+        #region boilerplate methods
         /// <summary>
         /// After this, show calls on rewarded and interstitial do nothing, and ShowBanner stays
         /// inert because _inited still blocks re-creation.
