@@ -57,7 +57,7 @@ public class SFun
         byte r = byte.Parse(hex.Substring(0, 2), NumberStyles.HexNumber);
         byte g = byte.Parse(hex.Substring(2, 2), NumberStyles.HexNumber);
         byte b = byte.Parse(hex.Substring(4, 2), NumberStyles.HexNumber);
-        byte a = byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber);
+        byte a = hex.Length > 6 ? byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber) : (byte)255;
 
         return new Color32(r, g, b, a);
     }

@@ -120,6 +120,7 @@ public class UiTests : SceneTest
 		Color color = SFun.HexToColor("FF800040");
 		Assert.Equal(64, ((Color32)color).a);
 		Assert.Equal("FF8000", SFun.ColorToHex(color));
+		Assert.Equal(255, ((Color32)SFun.HexToColor("FF8000")).a);
 	}
 
 	[Fact]
