@@ -75,6 +75,7 @@ public class SFun
         {
             action(true);
         }
+        www.Dispose();
     }
 
     public static void moveInHierarchy(int delta, GameObject go)

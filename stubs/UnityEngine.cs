@@ -546,7 +546,7 @@ namespace UnityEngine
 	}
 
 	// A real HTTP GET; error is set when it fails.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		private readonly Task task;
@@ -569,6 +569,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+
+		public void Dispose() { }
 	}
 
 	public class WaitForEndOfFrame { }
